@@ -852,8 +852,19 @@ internal partial class Module
         nextNode = null;
     }
 
+    /// <summary>
+    /// Shows the system's text for the last error in a message box captioned with the failed call's
+    /// name, then closes the socket and shuts Winsock down.
+    /// </summary>
     public static unsafe void ErrorProc(uint sock, sbyte* api_name)
     {
+        sbyte* message = stackalloc sbyte[256];
+
+        // 0x1000 is FORMAT_MESSAGE_FROM_SYSTEM.
+        FormatMessageA(4096U, null, GetLastError(), 0, message, 256U, null);
+        MessageBoxA(null, message, api_name, 0);
+        closesocket(sock);
+        WSACleanup();
     }
 
     /// <summary>
