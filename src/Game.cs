@@ -125,23 +125,10 @@ internal partial class Module
     /// <summary>
     /// Starts Winsock and binds a UDP socket to the game's port on all addresses.
     /// </summary>
-    public static unsafe void Ws_Udp()
+    public static void Ws_Udp()
     {
-        WSAData wsaData;
-        WSAStartup(514, &wsaData);
-
-        // 2 is AF_INET and SOCK_DGRAM.
-        Sock = socket(2, 2, 0);
-        if (Sock == uint.MaxValue)
-        {
-            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("socket"));
-            return;
-        }
-
-        if (BindPort() != 0)
-        {
-            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("bind"));
-        }
+        // 2 is SOCK_DGRAM.
+        OpenSocket(2);
     }
 
     /// <summary>
@@ -149,39 +136,41 @@ internal partial class Module
     /// </summary>
     public static unsafe void Ws_Tcp()
     {
-        WSAData wsaData;
-        WSAStartup(514, &wsaData);
-
-        // 2 is AF_INET, 1 SOCK_STREAM.
-        Sock = socket(2, 1, 0);
-        if (Sock == uint.MaxValue)
-        {
-            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("socket"));
-            return;
-        }
-
-        if (BindPort() != 0)
-        {
-            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("bind"));
-            return;
-        }
-
-        if (listen(Sock, 5) != 0)
+        // 1 is SOCK_STREAM.
+        if (OpenSocket(1) && listen(Sock, 5) != 0)
         {
             ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("listen"));
         }
     }
 
     /// <summary>
-    /// Binds the game's socket to the game's port on all addresses (sockaddr_in: family at 0, port
-    /// at 2, address at 4).
+    /// Starts Winsock, opens the game's socket of the given type and binds it to the game's port on
+    /// all addresses (sockaddr_in: family at 0, port at 2, address at 4). A failure is reported by
+    /// ErrorProc and gives false.
     /// </summary>
-    private static unsafe int BindPort()
+    private static unsafe bool OpenSocket(int type)
     {
+        WSAData wsaData;
+        WSAStartup(514, &wsaData);
+
+        // 2 is AF_INET.
+        Sock = socket(2, type, 0);
+        if (Sock == uint.MaxValue)
+        {
+            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("socket"));
+            return false;
+        }
+
         sockaddr address = default;
         *(short*)&address = 2;
         *(ushort*)((nint)(&address) + 2) = htons(PORT);
         *(uint*)((nint)(&address) + 4) = htonl(0);
-        return bind(Sock, &address, sizeof(sockaddr));
+        if (bind(Sock, &address, sizeof(sockaddr)) != 0)
+        {
+            ErrorProc(Sock, (sbyte*)Marshal.StringToHGlobalAnsi("bind"));
+            return false;
+        }
+
+        return true;
     }
 }
