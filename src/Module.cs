@@ -583,9 +583,10 @@ internal partial class Module
 
     /// <summary>
     /// Loads a texture with optional fixed size. A width or height of 0 becomes -1, which as a uint
-    /// is 0xFFFFFFFF, the D3DX default, so the size is taken from the file.
+    /// is 0xFFFFFFFF, the D3DX default, so the size is taken from the file. Returns the D3DX result:
+    /// 0 on success, negative when the file is missing or can't be loaded.
     /// </summary>
-    public static unsafe void LoadText(IDirect3DTexture9** lpTex, sbyte* fname, int W, int H, uint Color)
+    public static unsafe int LoadText(IDirect3DTexture9** lpTex, sbyte* fname, int W, int H, uint Color)
     {
         if (W == 0)
         {
@@ -600,7 +601,7 @@ internal partial class Module
         // Arguments, in order: 1 mip level, usage 0, format 0 so the file's format is kept, pool 1
         // (managed), filter 1 (none), and the default mip filter. Color is the colour key; texels
         // of that colour become transparent black.
-        D3DXCreateTextureFromFileExA(lpD3DDevice, fname, (uint)W, (uint)H, 1, 0, 0, 1, 1, uint.MaxValue, Color, null, null, lpTex);
+        return D3DXCreateTextureFromFileExA(lpD3DDevice, fname, (uint)W, (uint)H, 1, 0, 0, 1, 1, uint.MaxValue, Color, null, null, lpTex);
     }
 
     /// <summary>
@@ -819,13 +820,13 @@ internal partial class Module
     /// Frees every node of both lists, starting at the head. The loop stops on the node whose next
     /// link is zero and does not free that node itself; the free after each loop releases the node
     /// held in the loop variable. After ListUpInit that is the tail, since the head's next is the
-    /// tail. If a loop never runs, the free after it releases the block allocated at the top of
-    /// this method instead.
+    /// tail. If a loop never runs, the free after it releases the head, which the loop variable
+    /// starts on.
     /// </summary>
     public static unsafe void DataAllFree()
     {
-        Data* nextNode = (Data*)malloc(24U);
-        XData* nextXNode = (XData*)malloc(268U);
+        Data* nextNode = HeadData;
+        XData* nextXNode = XHeadData;
         NextData = HeadData;
         while (*(int*)((nint)NextData + 4) != 0)
         {

@@ -118,11 +118,11 @@ public unsafe class ProgramTests
     {
         Assert.Equal(0, Module.InitD3D(null));
         IDirect3DTexture9* texture = null;
-        Module.LoadText(&texture, (sbyte*)Marshal.StringToHGlobalAnsi(typeof(Module).Assembly.Location), 0, 0, 0);
+        Assert.Equal(0, Module.LoadText(&texture, (sbyte*)Marshal.StringToHGlobalAnsi(typeof(Module).Assembly.Location), 0, 0, 0));
         Assert.True(texture != null);
 
         texture = null;
-        Module.LoadText(&texture, (sbyte*)Marshal.StringToHGlobalAnsi(Path.Combine(Path.GetTempPath(), "no such texture.bmp")), 0, 0, 0);
+        Assert.True(Module.LoadText(&texture, (sbyte*)Marshal.StringToHGlobalAnsi(Path.Combine(Path.GetTempPath(), "no such texture.bmp")), 0, 0, 0) < 0);
         Assert.True(texture == null);
     }
 }
