@@ -499,8 +499,7 @@ internal partial class Module
     /// </summary>
     public static float sqrtf(float _X)
     {
-        var result = (float)sqrt(_X);
-        return result;
+        return (float)sqrt(_X);
     }
 
     /// <summary>
@@ -543,8 +542,7 @@ internal partial class Module
     public static unsafe D3DXVECTOR3* AddVector3(D3DXVECTOR3* left, D3DXVECTOR3* result, D3DXVECTOR3* right)
     {
         InitVector3(result, *(float*)left + *(float*)right, *(float*)((nint)left + 4) + *(float*)((nint)right + 4), *(float*)((nint)left + 8) + *(float*)((nint)right + 8));
-        var sum = result;
-        return sum;
+        return result;
     }
 
     /// <summary>
@@ -554,8 +552,7 @@ internal partial class Module
     public static unsafe D3DXVECTOR3* SubtractVector3(D3DXVECTOR3* left, D3DXVECTOR3* result, D3DXVECTOR3* right)
     {
         InitVector3(result, *(float*)left - *(float*)right, *(float*)((nint)left + 4) - *(float*)((nint)right + 4), *(float*)((nint)left + 8) - *(float*)((nint)right + 8));
-        var difference = result;
-        return difference;
+        return result;
     }
 
     /// <summary>
@@ -567,8 +564,7 @@ internal partial class Module
     {
         float inverse = 1.0f / divisor;
         InitVector3(result, *(float*)vector * inverse, *(float*)((nint)vector + 4) * inverse, *(float*)((nint)vector + 8) * inverse);
-        var quotient = result;
-        return quotient;
+        return result;
     }
 
     /// <summary>
@@ -577,8 +573,7 @@ internal partial class Module
     /// </summary>
     public static unsafe float D3DXVec3Length(D3DXVECTOR3* pV)
     {
-        var length = sqrtf(*(float*)pV * *(float*)pV + *(float*)((nint)pV + 4) * *(float*)((nint)pV + 4) + *(float*)((nint)pV + 8) * *(float*)((nint)pV + 8));
-        return length;
+        return sqrtf(*(float*)pV * *(float*)pV + *(float*)((nint)pV + 4) * *(float*)((nint)pV + 4) + *(float*)((nint)pV + 8) * *(float*)((nint)pV + 8));
     }
 
     /// <summary>
@@ -610,14 +605,12 @@ internal partial class Module
     /// </summary>
     public static float acosf(float _X)
     {
-        var result = (float)acos(_X);
-        return result;
+        return (float)acos(_X);
     }
 
     public static float sinf(float _X)
     {
-        var result = (float)sin((double)_X);
-        return result;
+        return (float)sin((double)_X);
     }
 
     /// <summary>
@@ -626,8 +619,7 @@ internal partial class Module
     /// </summary>
     public static float sin(float _X)
     {
-        var result = sinf(_X);
-        return result;
+        return sinf(_X);
     }
 
     [SpecialName]
@@ -650,8 +642,7 @@ internal partial class Module
     /// </summary>
     public static unsafe float D3DXVec3Dot(D3DXVECTOR3* pV1, D3DXVECTOR3* pV2)
     {
-        var dot = *(float*)pV1 * *(float*)pV2 + *(float*)((nint)pV1 + 4) * *(float*)((nint)pV2 + 4) + *(float*)((nint)pV1 + 8) * *(float*)((nint)pV2 + 8);
-        return dot;
+        return *(float*)pV1 * *(float*)pV2 + *(float*)((nint)pV1 + 4) * *(float*)((nint)pV2 + 4) + *(float*)((nint)pV1 + 8) * *(float*)((nint)pV2 + 8);
     }
 
     /// <summary>
@@ -676,8 +667,7 @@ internal partial class Module
         *(float*)((nint)pOut + 40) = 1;
         *(float*)((nint)pOut + 20) = 1;
         *(float*)pOut = 1;
-        var identity = pOut;
-        return identity;
+        return pOut;
     }
 
     /// <summary>
@@ -742,9 +732,8 @@ internal partial class Module
     /// </summary>
     public static unsafe int WndFunc(HWND__* hwnd, uint msg, uint wParam, int lParam)
     {
-        var message = msg;
         int result;
-        switch (message)
+        switch (msg)
         {
             case 2:
                 PostQuitMessage(0);
