@@ -790,18 +790,18 @@ internal partial class Module
     /// </summary>
     public static unsafe void ListUpInit()
     {
-        *(int*)((nint)HeadData + 4) = (int)(nint)TailData;
+        *(int*)((nint)HeadData + 4) = (int)TailData;
         *(int*)HeadData = 0;
         *(int*)((nint)TailData + 4) = 0;
-        *(int*)TailData = (int)(nint)HeadData;
+        *(int*)TailData = (int)HeadData;
         *(int*)((nint)TailData + 8) = -999;
         *(int*)((nint)TailData + 12) = -999;
         *(int*)((nint)TailData + 16) = -999;
         *(int*)((nint)TailData + 20) = 0;
-        *(int*)((nint)XHeadData + 4) = (int)(nint)XTailData;
+        *(int*)((nint)XHeadData + 4) = (int)XTailData;
         *(int*)XHeadData = 0;
         *(int*)((nint)XTailData + 4) = 0;
-        *(int*)XTailData = (int)(nint)XHeadData;
+        *(int*)XTailData = (int)XHeadData;
         *(int*)((nint)XTailData + 8) = 101;
     }
 
@@ -892,7 +892,7 @@ internal partial class Module
     /// </summary>
     public static unsafe void MY_FD_SET(uint fd, my_fd_set* set)
     {
-        if ((uint) * (int*)set < 64U)
+        if ((uint)*(int*)set < 64U)
         {
             *(uint*)((nint)set + 4 + *(int*)set * 4) = fd;
             *(int*)set += 1;
@@ -919,7 +919,7 @@ internal partial class Module
             Ws_Udp();
             return;
         }
-        
+
         if ((nint)pro == 1)
         {
             Ws_Tcp();
